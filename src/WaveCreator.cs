@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+
+namespace WaveUtility
+{
+    /// <summary>
+    /// 標準の波形作成機能構造
+    /// </summary>
+    public class WaveCreator
+    {
+        /// <summary>
+        /// チャンネル指定用enum
+        /// </summary>
+        public enum WaveChannel : Int16
+        {
+            /// <summary>モノラルデータ</summary>
+            Monaural = 0x0001,
+            /// <summary>ステレオデータ</summary>
+            Stereo = 0x0002,
+        }
+
+        /// <summary>
+        /// 1種類の波形データ取得(WAV)
+        /// </summary>
+        /// <param name="frequency">生成する周波数</param>
+        /// <param name="milliSec">音の再生時間</param>
+        /// <param name="volume">音量(0f～1f)</param>
+        /// <param name="formatChunkSize">fmt チャンクのバイト数</param>
+        /// <param name="formatId">フォーマット ID</param>
+        /// <param name="channel">チャンネル</param>
+        /// <param name="bitPerSample">サンプリングあたりのビット数</param>
+        /// <param name="sampleRate">サンプリング周波数</param>
+        /// <returns>作成した波形のデータ</returns>
+        public byte[] CreateWaveData(int frequency, int milliSec,float volume = 1f,int formatChunkSize = 16,
+            int formatId = 1, WaveChannel channel = WaveChannel.Monaural, Int16 bitPerSample = 16, int sampleRate = 44100)
+        {
+            // Each sample is a 16-bit value, so the amplitude is scaled to the Int16 range; at
+            // volume 1 the peak is 32767.
+            Int16 shortCalcOuts;
+            // DataLength from the header is the number of samples per channel, e.g. 1000 ms at
+            // 44100 Hz gives 44100 iterations.
+            var waveHeader = new WaveHeader(milliSec, formatChunkSize, formatId, (Int16)channel, bitPerSample, sampleRate);
+
+            using (var memoryStream = new MemoryStream())
+            using (var writer = new BinaryWriter(memoryStream))
+            {
+                writer.Write(waveHeader.ToArray());
+
+                for (uint i = 0; i < waveHeader.DataLength; i++)
+                {
+                    // Sample i lies at time i / SampleRate seconds, so at 44100 Hz and 440 Hz
+                    // sample 100 is sin(2π·440·100/44100).
+                    shortCalcOuts = (Int16)(Math.Sin(i / (double)waveHeader.SampleRate * 2 * Math.PI * frequency) * 32767 * volume);
+                    writer.Write(BitConverter.GetBytes(shortCalcOuts));
+
+                    // In stereo the same value goes to both channels, so each frame is two Int16
+                    // values, matching BlockSize 4 when BitPerSample is 16.
+                    if (waveHeader.Channel == 2)
+                    {
+                        writer.Write(BitConverter.GetBytes(shortCalcOuts));
+                    }
+                }
+
+                return memoryStream.ToArray();
+            }
+
+        }
+
+        /// <summary>
+        /// 2種類の周波数の波形を混ぜて波形データ取得(WAV)
+        /// </summary>
+        /// <param name="freq1">生成する1つ目の周波数</param>
+        /// <param name="freq2">生成する2つ目の周波数</param>
+        /// <param name="milliSec">音の再生時間</param>
+        /// <param name="volume">音量(0f～1f)</param>
+        /// <param name="formatChunkSize">fmt チャンクのバイト数</param>
+        /// <param name="formatId">フォーマット ID</param>
+        /// <param name="bitPerSample">サンプリングあたりのビット数</param>
+        /// <param name="sampleRate">サンプリング周波数</param>
+        /// <returns>作成した波形のデータ</returns>
+        public byte[] CreateDoubleWaveData(int freq1, int freq2, int milliSec, float volume = 1f, int formatChunkSize = 16,
+            int formatId = 1, Int16 bitPerSample = 16, int sampleRate = 44100)
+        {
+            double data1;
+            Int16 calcOuts1, calcOuts2;
+            // The output is always stereo. freq1 goes to the first channel of each frame and freq2
+            // to the second.
+            var waveHeader = new WaveHeader(milliSec, formatChunkSize, formatId, (Int16)WaveChannel.Stereo, bitPerSample, sampleRate);
+
+            using (var memoryStream = new MemoryStream())
+            using (var writer = new BinaryWriter(memoryStream))
+            {
+                writer.Write(waveHeader.ToArray());
+
+                for (uint i = 0; i < waveHeader.DataLength; i++)
+                {
+                    // Both tones share one time base, so they stay in step, and only the
+                    // multiplier differs.
+                    var tempFloat = i / (double)waveHeader.SampleRate * 2 * Math.PI;
+                    data1 = Math.Sin(tempFloat * freq1);
+                    var data2 = Math.Sin(tempFloat * freq2);
+                    calcOuts1 = (Int16)(data1 * 32767 * volume);
+                    calcOuts2 = (Int16)(data2 * 32767 * volume);
+
+                    // The left and right values are written in this order to keep the channel
+                    // order inside each frame.
+                    writer.Write(BitConverter.GetBytes(calcOuts1));
+                    writer.Write(BitConverter.GetBytes(calcOuts2));
+                }
+
+                return memoryStream.ToArray();
+            }
+
+        }
+
+        /// <summary>
+        /// 1サンプルおきに2種類の周波数を交互に並べた波形データ取得(WAV)
+        /// </summary>
+        /// <param name="freq1">生成する1つ目の周波数</param>
+        /// <param name="freq2">生成する2つ目の周波数</param>
+        /// <param name="milliSec">音の再生時間</param>
+        /// <param name="volume">音量(0f～1f)</param>
+        /// <param name="formatChunkSize">fmt チャンクのバイト数</param>
+        /// <param name="formatId">フォーマット ID</param>
+        /// <param name="bitPerSample">サンプリングあたりのビット数</param>
+        /// <param name="sampleRate">サンプリング周波数</param>
+        /// <returns>作成した波形のデータ</returns>
+        public byte[] CreateDuplexWaveData(int freq1, int freq2, int milliSec, float volume = 1f, int formatChunkSize = 16,
+            int formatId = 1, Int16 bitPerSample = 16, int sampleRate = 44100)
+        {
+            double data1;
+            Int16 calcOuts1, calcOuts2;
+            // The header is mono, so the two tones share one channel rather than using two.
+            var waveHeader = new WaveHeader(milliSec, formatChunkSize, formatId, (Int16)WaveChannel.Monaural, bitPerSample, sampleRate);
+
+            using (var memoryStream = new MemoryStream())
+            using (var writer = new BinaryWriter(memoryStream))
+            {
+                writer.Write(waveHeader.ToArray());
+
+                for (uint i = 0; i < waveHeader.DataLength; i++)
+                {
+                    // Both values are computed for every i, and only one is kept, so each tone is
+                    // sampled at its own true time position.
+                    var tempFloat = i / (double)waveHeader.SampleRate * 2 * Math.PI;
+                    data1 = Math.Sin(tempFloat * freq1);
+                    var data2 = Math.Sin(tempFloat * freq2);
+                    calcOuts1 = (Int16)(data1 * 32767 * volume);
+                    calcOuts2 = (Int16)(data2 * 32767 * volume);
+
+                    // Even samples take freq1 and odd samples take freq2, so each tone appears
+                    // only on every other sample.
+                    if (i % 2 == 0)
+                    {
+                        writer.Write(BitConverter.GetBytes(calcOuts1));
+                    }
+                    else
+                    {
+                        writer.Write(BitConverter.GetBytes(calcOuts2));
+                    }
+                }
+
+                return memoryStream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// 無音波形データ取得(WAV)
+        /// </summary>
+        /// <param name="milliSec">音の再生時間</param>
+        /// <param name="formatChunkSize">fmt チャンクのバイト数</param>
+        /// <param name="formatId">フォーマット ID</param>
+        /// <param name="bitPerSample">サンプリングあたりのビット数</param>
+        /// <param name="sampleRate">サンプリング周波数</param>
+        /// <returns>作成した波形のデータ</returns>
+        public byte[] CreateBlankData(int milliSec, int formatChunkSize = 16, int formatId = 1, Int16 bitPerSample = 16, int sampleRate = 44100)
+        {
+            // This is a mono header, and DataLength zero-valued Int16 samples follow it.
+            var waveHeader = new WaveHeader(milliSec, formatChunkSize, formatId, (Int16)WaveChannel.Monaural, bitPerSample, sampleRate);
+
+            using (var memoryStream = new MemoryStream())
+            using (var writer = new BinaryWriter(memoryStream))
+            {
+                writer.Write(waveHeader.ToArray());
+
+                for (int i = 0; i < waveHeader.DataLength; i++)
+                {
+                    writer.Write(BitConverter.GetBytes((Int16)0));
+                }
+
+                return memoryStream.ToArray();
+            }
+
+        }
+    }
+}
