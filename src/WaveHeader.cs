@@ -83,9 +83,9 @@ namespace WaveUtility
             // At 44100 Hz, mono, 16-bit, this gives 88200 bytes per second.
             BytePerSec = SampleRate * Channel * zeroCount;
             // The multiplication happens before the division, so fractions of a sample are
-            // dropped. For example, 44100 × 10 / 1000 gives 441 samples, and int overflow sets in
-            // once SampleRate × milliSec exceeds int.MaxValue.
-            DataLength = SampleRate * milliSec / 1000;
+            // dropped. For example, 44100 × 10 / 1000 gives 441 samples; the product is taken in
+            // long so that it does not overflow int.
+            DataLength = (int)((long)SampleRate * milliSec / 1000);
             // For 1000 ms mono 16-bit at 44100 Hz, this is 88200 data bytes, so FileSize is 88244.
             DataChunkSize = BlockSize * DataLength;
             FileSize = DataChunkSize + 44;
@@ -109,9 +109,7 @@ namespace WaveUtility
             BytePerSec = BitConverter.ToInt32(bytes, 28);
             BlockSize = BitConverter.ToInt16(bytes, 32);
             BitPerSample = BitConverter.ToInt16(bytes, 34);
-            // The 126 added here is subtracted in ToArray, so a header that is read and then
-            // written unchanged keeps the same stored value.
-            DataChunkSize = BitConverter.ToInt32(bytes, 40) + 126;
+            DataChunkSize = BitConverter.ToInt32(bytes, 40);
         }
 
         /// <summary>
@@ -138,7 +136,7 @@ namespace WaveUtility
             Array.Copy(System.Text.Encoding.ASCII.GetBytes("data"), 0, ret, 36, 4);
             // The data size sits at offset 40, directly before the sample bytes that callers write
             // after this array.
-            Array.Copy(BitConverter.GetBytes((UInt32)(DataChunkSize - 126)), 0, ret, 40, 4);
+            Array.Copy(BitConverter.GetBytes((UInt32)DataChunkSize), 0, ret, 40, 4);
 
             return ret;
         }
