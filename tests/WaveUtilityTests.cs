@@ -29,6 +29,17 @@ namespace WaveUtility.Tests
             Assert.Equal(wav.Length - 44, dataSize);
         }
 
+        // Checks 100 ms of stereo at 44100 Hz: each frame holds the first tone, then the second.
+        private static void AssertStereo(byte[] wav, int firstFrequency, int secondFrequency)
+        {
+            AssertHeader(wav, 2, 44100, 4 * 4410);
+            for (var i = 0; i < 4410; i++)
+            {
+                Assert.Equal(Tone(firstFrequency, i), Sample(wav, 2 * i));
+                Assert.Equal(Tone(secondFrequency, i), Sample(wav, 2 * i + 1));
+            }
+        }
+
         [Fact]
         public void CreateWaveData_IsMonoByDefault_AndWritesEachValueTwiceInStereo()
         {
@@ -40,25 +51,13 @@ namespace WaveUtility.Tests
                 Assert.Equal(Tone(440, i, 0.5f), Sample(mono, i));
             }
 
-            var stereo = new WaveCreator().CreateWaveData(440, 100, channel: WaveCreator.WaveChannel.Stereo);
-            AssertHeader(stereo, 2, 44100, 4 * 4410);
-            for (var i = 0; i < 4410; i++)
-            {
-                Assert.Equal(Tone(440, i), Sample(stereo, 2 * i));
-                Assert.Equal(Tone(440, i), Sample(stereo, 2 * i + 1));
-            }
+            AssertStereo(new WaveCreator().CreateWaveData(440, 100, channel: WaveCreator.WaveChannel.Stereo), 440, 440);
         }
 
         [Fact]
         public void CreateDoubleWaveData_PutsFreq1FirstAndFreq2SecondInEachStereoFrame()
         {
-            var wav = new WaveCreator().CreateDoubleWaveData(440, 1000, 100);
-            AssertHeader(wav, 2, 44100, 4 * 4410);
-            for (var i = 0; i < 4410; i++)
-            {
-                Assert.Equal(Tone(440, i), Sample(wav, 2 * i));
-                Assert.Equal(Tone(1000, i), Sample(wav, 2 * i + 1));
-            }
+            AssertStereo(new WaveCreator().CreateDoubleWaveData(440, 1000, 100), 440, 1000);
         }
 
         [Fact]
