@@ -6,9 +6,9 @@ namespace WaveUtility.Tests
 {
     public class WaveUtilityTests
     {
-        private static short Tone(int frequency, int i, float volume = 1f, int sampleRate = 44100)
+        private static short Tone(int frequency, int i, float volume = 1f)
         {
-            return (short)(Math.Sin(2 * Math.PI * frequency * i / (double)sampleRate) * 32767 * volume);
+            return (short)(Math.Sin(2 * Math.PI * frequency * i / 44100d) * 32767 * volume);
         }
 
         private static short Sample(byte[] wav, int index)
