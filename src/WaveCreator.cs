@@ -34,8 +34,8 @@ namespace WaveUtility
         public byte[] CreateWaveData(int frequency, int milliSec,float volume = 1f,int formatChunkSize = 16,
             int formatId = 1, WaveChannel channel = WaveChannel.Monaural, Int16 bitPerSample = 16, int sampleRate = 44100)
         {
-            // Each sample is a 16-bit value, so the amplitude is scaled to the Int16 range; at
-            // volume 1 the peak is 32767.
+            // Each sample is computed as a 16-bit value, so the amplitude is scaled to the Int16
+            // range; at volume 1 the peak is 32767. WriteSample stores it at the header's bit depth.
             Int16 shortCalcOuts;
             // DataLength from the header is the number of samples per channel, e.g. 1000 ms at
             // 44100 Hz gives 44100 iterations.
@@ -51,13 +51,13 @@ namespace WaveUtility
                     // Sample i lies at time i / SampleRate seconds, so at 44100 Hz and 440 Hz
                     // sample 100 is sin(2π·440·100/44100).
                     shortCalcOuts = (Int16)(Math.Sin(i / (double)waveHeader.SampleRate * 2 * Math.PI * frequency) * 32767 * volume);
-                    writer.Write(BitConverter.GetBytes(shortCalcOuts));
+                    WriteSample(writer, waveHeader, shortCalcOuts);
 
                     // In stereo the same value goes to both channels, so each frame is two Int16
                     // values, matching BlockSize 4 when BitPerSample is 16.
                     if (waveHeader.Channel == 2)
                     {
-                        writer.Write(BitConverter.GetBytes(shortCalcOuts));
+                        WriteSample(writer, waveHeader, shortCalcOuts);
                     }
                 }
 
@@ -104,8 +104,8 @@ namespace WaveUtility
 
                     // The left and right values are written in this order to keep the channel
                     // order inside each frame.
-                    writer.Write(BitConverter.GetBytes(calcOuts1));
-                    writer.Write(BitConverter.GetBytes(calcOuts2));
+                    WriteSample(writer, waveHeader, calcOuts1);
+                    WriteSample(writer, waveHeader, calcOuts2);
                 }
 
                 return memoryStream.ToArray();
@@ -152,11 +152,11 @@ namespace WaveUtility
                     // only on every other sample.
                     if (i % 2 == 0)
                     {
-                        writer.Write(BitConverter.GetBytes(calcOuts1));
+                        WriteSample(writer, waveHeader, calcOuts1);
                     }
                     else
                     {
-                        writer.Write(BitConverter.GetBytes(calcOuts2));
+                        WriteSample(writer, waveHeader, calcOuts2);
                     }
                 }
 
@@ -175,7 +175,7 @@ namespace WaveUtility
         /// <returns>作成した波形のデータ</returns>
         public byte[] CreateBlankData(int milliSec, int formatChunkSize = 16, int formatId = 1, Int16 bitPerSample = 16, int sampleRate = 44100)
         {
-            // This is a mono header, and DataLength zero-valued Int16 samples follow it.
+            // This is a mono header, and DataLength silent samples follow it.
             var waveHeader = new WaveHeader(milliSec, formatChunkSize, formatId, (Int16)WaveChannel.Monaural, bitPerSample, sampleRate);
 
             using (var memoryStream = new MemoryStream())
@@ -185,12 +185,37 @@ namespace WaveUtility
 
                 for (int i = 0; i < waveHeader.DataLength; i++)
                 {
-                    writer.Write(BitConverter.GetBytes((Int16)0));
+                    WriteSample(writer, waveHeader, 0);
                 }
 
                 return memoryStream.ToArray();
             }
 
+        }
+
+        /// <summary>
+        /// 16ビットの値をヘッダーのビット数で1サンプル書き込み
+        /// </summary>
+        /// <param name="writer">書き込み先</param>
+        /// <param name="waveHeader">波形のヘッダー</param>
+        /// <param name="value">16ビットの値</param>
+        private static void WriteSample(BinaryWriter writer, WaveHeader waveHeader, Int16 value)
+        {
+            // Whole bytes per sample, rounded up as in the header, so the data matches DataChunkSize.
+            var byteCount = (waveHeader.BitPerSample + 7) / 8;
+            if (byteCount == 1)
+            {
+                // 8-bit samples are unsigned, with silence at 128.
+                writer.Write((byte)((value >> 8) + 128));
+                return;
+            }
+
+            // Wider samples hold the 16-bit value in their top two bytes, after zeroed low bytes.
+            for (var i = 2; i < byteCount; i++)
+            {
+                writer.Write((byte)0);
+            }
+            writer.Write(BitConverter.GetBytes(value));
         }
     }
 }

@@ -72,11 +72,17 @@ namespace WaveUtility.Tests
         }
 
         [Fact]
-        public void CreateBlankData_WritesMonoSilence_AlsoPastTheIntOverflowOfRateTimesMilliSec()
+        public void CreateBlankData_WritesMonoSilence_AlsoPastTheIntOverflowOfRateTimesMilliSec_AndAtOtherBitDepths()
         {
             var wav = new WaveCreator().CreateBlankData(60000);
             AssertHeader(wav, 1, 44100, 2 * 2646000);
             Assert.All(wav.Skip(44), b => Assert.Equal(0, b));
+
+            // 8-bit samples are one unsigned byte each, silent at 128; 24-bit samples are three bytes.
+            var eightBit = new WaveCreator().CreateBlankData(100, bitPerSample: 8);
+            Assert.Equal(4410, BitConverter.ToInt32(eightBit, 40));
+            Assert.Equal(Enumerable.Repeat((byte)128, 4410), eightBit.Skip(44));
+            Assert.Equal(44 + 3 * 4410, new WaveCreator().CreateBlankData(100, bitPerSample: 24).Length);
         }
 
         [Fact]
