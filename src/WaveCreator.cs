@@ -201,8 +201,8 @@ namespace WaveUtility
         /// <param name="value">16ビットの値</param>
         private static void WriteSample(BinaryWriter writer, WaveHeader waveHeader, Int16 value)
         {
-            // Whole bytes per sample, rounded up as in the header, so the data matches DataChunkSize.
-            var byteCount = (waveHeader.BitPerSample + 7) / 8;
+            // The header's bytes per sample, so the data matches its DataChunkSize.
+            var byteCount = waveHeader.BlockSize / waveHeader.Channel;
             if (byteCount == 1)
             {
                 // 8-bit samples are unsigned, with silence at 128.
