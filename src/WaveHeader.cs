@@ -77,11 +77,11 @@ namespace WaveUtility
             SampleRate = sampleRate;
             // This is the number of whole bytes per sample, rounded up; for example, 16 bits gives
             // 2 and 12 bits gives 2.
-            var zeroCount = (UInt16)Math.Ceiling(BitPerSample / 8d);
+            var bytePerSample = (UInt16)Math.Ceiling(BitPerSample / 8d);
             // For 16-bit stereo, BlockSize is 2 × 2 = 4 bytes per frame.
-            BlockSize = (Int16)(zeroCount * Channel);
+            BlockSize = (Int16)(bytePerSample * Channel);
             // At 44100 Hz, mono, 16-bit, this gives 88200 bytes per second.
-            BytePerSec = SampleRate * Channel * zeroCount;
+            BytePerSec = SampleRate * Channel * bytePerSample;
             // The multiplication happens before the division, so fractions of a sample are
             // dropped. For example, 44100 × 10 / 1000 gives 441 samples; the product is taken in
             // long so that it does not overflow int.
