@@ -19,16 +19,15 @@ namespace WaveUtility
             // Both inputs must hold at least a 44-byte header followed by their sample bytes.
             WaveHeader baseWaveHeader = new WaveHeader(baseWav);
             WaveHeader addWaveHeader = new WaveHeader(addWav);
-            // This is the same object as baseWaveHeader, so the joined file keeps the base file's
-            // format fields (channels, rate, bits).
-            WaveHeader edittingWave = baseWaveHeader;
 
+            // The base header is edited in place, so the joined file keeps the base file's format
+            // fields (channels, rate, bits).
             // Only one 44-byte header survives the join. For example, 88244 + 44144 bytes give
             // 132344 bytes.
-            edittingWave.FileSize = baseWav.Length + addWav.Length - 44;
+            baseWaveHeader.FileSize = baseWav.Length + addWav.Length - 44;
             // The right-hand side is evaluated before the assignment, so the base size is read
             // before it is replaced.
-            edittingWave.DataChunkSize = baseWaveHeader.DataChunkSize + addWaveHeader.DataChunkSize;
+            baseWaveHeader.DataChunkSize = baseWaveHeader.DataChunkSize + addWaveHeader.DataChunkSize;
 
             // The body is everything after the 44-byte header, appended as-is with no format
             // conversion.
@@ -42,7 +41,7 @@ namespace WaveUtility
             {
                 // The header must go first, followed by the base body and then the added body, to
                 // match the summed DataChunkSize.
-                writer.Write(edittingWave.ToArray());
+                writer.Write(baseWaveHeader.ToArray());
                 writer.Write(baseBody);
                 writer.Write(addBody);
 
