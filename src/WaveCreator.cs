@@ -96,9 +96,9 @@ namespace WaveUtility
                 {
                     // Both tones share one time base, so they stay in step, and only the
                     // multiplier differs.
-                    var tempFloat = i / (double)waveHeader.SampleRate * 2 * Math.PI;
-                    data1 = Math.Sin(tempFloat * freq1);
-                    var data2 = Math.Sin(tempFloat * freq2);
+                    var phasePerHertz = i / (double)waveHeader.SampleRate * 2 * Math.PI;
+                    data1 = Math.Sin(phasePerHertz * freq1);
+                    var data2 = Math.Sin(phasePerHertz * freq2);
                     calcOuts1 = (Int16)(data1 * 32767 * volume);
                     calcOuts2 = (Int16)(data2 * 32767 * volume);
 
@@ -142,9 +142,9 @@ namespace WaveUtility
                 {
                     // Both values are computed for every i, and only one is kept, so each tone is
                     // sampled at its own true time position.
-                    var tempFloat = i / (double)waveHeader.SampleRate * 2 * Math.PI;
-                    data1 = Math.Sin(tempFloat * freq1);
-                    var data2 = Math.Sin(tempFloat * freq2);
+                    var phasePerHertz = i / (double)waveHeader.SampleRate * 2 * Math.PI;
+                    data1 = Math.Sin(phasePerHertz * freq1);
+                    var data2 = Math.Sin(phasePerHertz * freq2);
                     calcOuts1 = (Int16)(data1 * 32767 * volume);
                     calcOuts2 = (Int16)(data2 * 32767 * volume);
 
