@@ -50,12 +50,12 @@ namespace WaveUtility
                 {
                     // Sample i lies at time i / SampleRate seconds, so at 44100 Hz and 440 Hz
                     // sample 100 is sin(2π·440·100/44100).
-                    shortCalcOuts = (Int16)(Math.Sin(i / (double)waveHeader.SampleRate * 2 * Math.PI * frequency) * 32767 * volume);
+                    shortCalcOuts = (Int16)(Math.Sin(i / (double)waveHeader.SampleRate * 2 * Math.PI * frequency) * Int16.MaxValue * volume);
                     WriteSample(writer, waveHeader, shortCalcOuts);
 
                     // In stereo the same value goes to both channels, so each frame is two Int16
                     // values, matching BlockSize 4 when BitPerSample is 16.
-                    if (waveHeader.Channel == 2)
+                    if (waveHeader.Channel == (Int16)WaveChannel.Stereo)
                     {
                         WriteSample(writer, waveHeader, shortCalcOuts);
                     }
@@ -99,8 +99,8 @@ namespace WaveUtility
                     var phasePerHertz = i / (double)waveHeader.SampleRate * 2 * Math.PI;
                     data1 = Math.Sin(phasePerHertz * freq1);
                     var data2 = Math.Sin(phasePerHertz * freq2);
-                    calcOuts1 = (Int16)(data1 * 32767 * volume);
-                    calcOuts2 = (Int16)(data2 * 32767 * volume);
+                    calcOuts1 = (Int16)(data1 * Int16.MaxValue * volume);
+                    calcOuts2 = (Int16)(data2 * Int16.MaxValue * volume);
 
                     // The left and right values are written in this order to keep the channel
                     // order inside each frame.
@@ -145,8 +145,8 @@ namespace WaveUtility
                     var phasePerHertz = i / (double)waveHeader.SampleRate * 2 * Math.PI;
                     data1 = Math.Sin(phasePerHertz * freq1);
                     var data2 = Math.Sin(phasePerHertz * freq2);
-                    calcOuts1 = (Int16)(data1 * 32767 * volume);
-                    calcOuts2 = (Int16)(data2 * 32767 * volume);
+                    calcOuts1 = (Int16)(data1 * Int16.MaxValue * volume);
+                    calcOuts2 = (Int16)(data2 * Int16.MaxValue * volume);
 
                     // Even samples take freq1 and odd samples take freq2, so each tone appears
                     // only on every other sample.

@@ -8,7 +8,7 @@ namespace WaveUtility.Tests
     {
         private static short Tone(int frequency, int i, float volume = 1f)
         {
-            return (short)(Math.Sin(2 * Math.PI * frequency * i / 44100d) * 32767 * volume);
+            return (short)(Math.Sin(2 * Math.PI * frequency * i / 44100d) * short.MaxValue * volume);
         }
 
         private static short Sample(byte[] wav, int index)
